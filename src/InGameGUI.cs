@@ -144,6 +144,9 @@ public class InGameGUI : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        // Scaled time, so the clock holds behind the start panel and while paused.
+        time_remain -= Time.deltaTime;
+        update_time_gui();
     }
 
     public void update_gui()
@@ -161,7 +164,7 @@ public class InGameGUI : MonoBehaviour
         }
         // For example, 125.4 s shows as "02:05".
         var minutes = Mathf.Floor(time_remain/60).ToString("00");
-        var seconds = (time_remain%60).ToString("00");
+        var seconds = Mathf.Floor(time_remain%60).ToString("00");
         string formatTime = minutes + ":" + seconds;
         time_remain_text.text = formatTime;
 

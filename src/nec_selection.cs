@@ -12,8 +12,9 @@ public class nec_selection : MonoBehaviour {
 	
 	public void ok_pressed()
 	{
-		// Only hides this panel; prev_panel is not used here.
+		// Hides this panel and shows the panel that opened it again.
 		gameObject.SetActive(false);
+		prev_panel.SetActive(true);
 	}
 
 	public void set_prev_panel(GameObject setter_obj)

@@ -15,6 +15,7 @@ public class popup_scaling : MonoBehaviour
     private Transform thisTransform;
     public GameObject[] next_obj;
     private bool once ;
+    private bool effect_spawned;
 
     private Vector3 start_scale;
     private Vector3 final_scale;
@@ -40,6 +41,7 @@ public class popup_scaling : MonoBehaviour
         if (first_time)
             return;
         once = false;
+        effect_spawned = false;
         if (next_obj.Length > 0)
             foreach (GameObject wp in next_obj)
             {
@@ -51,8 +53,8 @@ public class popup_scaling : MonoBehaviour
         {
             transform.localScale = new Vector3(initial_scale_factor, initial_scale_factor, initial_scale_factor);
             incrementStep = 0;
-            // The hit sound only plays while sound is not muted. sound_time is taken from the clip
-            // here so Update can pace progress by it.
+            // The hit sound only plays while sound is not muted. Update paces progress by the
+            // clip's length either way, so a muted pop still grows to its final scale.
             if (is_sound_depended && !GameManager1.isSoundMute)
             {
                 sound_player = GetComponent<AudioSource>();
@@ -118,12 +120,12 @@ public class popup_scaling : MonoBehaviour
             transform.localScale = Vector3.Lerp(transform.localScale, new Vector3(final_scale_factor, final_scale_factor, final_scale_factor), curve.Evaluate(incrementStep));
             // Progress follows the clip length. A 0.5 s clip advances it by 2 per second, so the
             // pop ends as the sound ends.
-            incrementStep += (Time.deltaTime / sound_time);
-            // Spawns sound_end_effect at 30% progress while once is still clear. It is placed at
-            // the fixed depth instantiate_z_pos, not this object's z.
-            if (incrementStep >= 0.3f && !once)
+            incrementStep += (Time.deltaTime / hit_sound.length);
+            // Spawns sound_end_effect once, at 30% progress. It is placed at the fixed depth
+            // instantiate_z_pos, not this object's z.
+            if (incrementStep >= 0.3f && !effect_spawned)
             {
-                once = true;
+                effect_spawned = true;
                 UnityEngine.Object.Instantiate(sound_end_effect, new Vector3(transform.position.x, transform.position.y, instantiate_z_pos), Quaternion.identity);
             }
         }
