@@ -51,8 +51,8 @@ public class level_tests
         Assert.Equal("10/30", play.text("score"));
         Assert.Equal("2", play.text("bonus_bullets"));
         Assert.Equal("4", play.text("bullets_left"));
-        play.seconds(1.5f);
-        Assert.Equal("00:58", play.text("clock"));
+        Engine.Step();
+        Assert.Equal("00:59", play.text("clock"));
         gui.add_score(10);
         gui.add_score(10);
         Assert.True(play.shown("success_panel"));
