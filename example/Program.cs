@@ -39,7 +39,7 @@ public static class Program
         SceneManager.GetActiveScene().GetRootGameObjects().SelectMany(all_below)
             .FirstOrDefault(obj => obj.name == name && (obj.activeInHierarchy || !active_only));
 
-    static System.Collections.Generic.IEnumerable<GameObject> all_below(GameObject obj) =>
+    public static System.Collections.Generic.IEnumerable<GameObject> all_below(GameObject obj) =>
         new[] { obj }.Concat(Enumerable.Range(0, obj.transform.childCount).SelectMany(i => all_below(obj.transform.GetChild(i).gameObject)));
 
     /// <summary>Runs one typed line; returns what to say instead when it names nothing known.</summary>

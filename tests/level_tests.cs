@@ -188,14 +188,12 @@ public class level_tests
     {
         play.menu();
         PlayerPrefs.SetInt("levels_unlocked", 3);
-        var gui = play.enter(1);
-        play.get<game_starter>("starter").start_the_game();
+        var gui = play.begin(1);
         for (int i = 0; i < 3; i++) gui.add_score(10);
         Assert.Equal(3, PlayerPrefs.GetInt("levels_unlocked"));
 
         PlayerPrefs.SetInt("levels_unlocked", 2);
-        gui = play.enter(2);
-        play.get<game_starter>("starter").start_the_game();
+        gui = play.begin(2);
         for (int i = 0; i < 5; i++) gui.add_score(9);
         Assert.Equal(3, PlayerPrefs.GetInt("levels_unlocked"));
         play.seconds(6f);
@@ -235,8 +233,7 @@ public class level_tests
         Assert.True(play.logged("ad shown"));
         Assert.False(play.shown("rate_us_panel"));
 
-        gui = play.enter(2);
-        play.get<game_starter>("starter").start_the_game();
+        gui = play.begin(2);
         for (int i = 0; i < 5; i++) gui.add_score(9);
         play.seconds(6f);
         Assert.True(play.shown("rate_us_panel"));
@@ -261,8 +258,7 @@ public class level_tests
         play.menu();
         PlayerPrefs.SetInt("air_strike_count", 1);
         PlayerPrefs.SetInt("medic_pack_count", 1);
-        var gui = play.enter(1);
-        play.get<game_starter>("starter").start_the_game();
+        var gui = play.begin(1);
         Assert.Equal("1", play.text("air_strikes"));
 
         gui.air_strike_pressed();

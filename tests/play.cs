@@ -40,13 +40,19 @@ static class play
         return get<InGameGUI>("ingamegui");
     }
 
+    /// <summary>Loads the level scene for level_no and presses start, keeping the saved preferences.</summary>
+    public static InGameGUI begin(int level_no)
+    {
+        var gui = enter(level_no);
+        get<game_starter>("starter").start_the_game();
+        return gui;
+    }
+
     /// <summary>A first run straight into a level, past its start panel.</summary>
     public static InGameGUI level(int level_no)
     {
         menu();
-        var gui = enter(level_no);
-        get<game_starter>("starter").start_the_game();
-        return gui;
+        return begin(level_no);
     }
 
     /// <summary>The object at a path of names such as "success_panel/goal_score", active or not.</summary>
@@ -55,13 +61,10 @@ static class play
         IEnumerable<GameObject> found = SceneManager.GetActiveScene().GetRootGameObjects();
         foreach (string name in path.Split('/'))
         {
-            found = found.SelectMany(below).Where(obj => obj.name == name).ToList();
+            found = found.SelectMany(Program.all_below).Where(obj => obj.name == name).ToList();
         }
         return found.First();
     }
-
-    static IEnumerable<GameObject> below(GameObject obj) =>
-        new[] { obj }.Concat(Enumerable.Range(0, obj.transform.childCount).SelectMany(i => below(obj.transform.GetChild(i).gameObject)));
 
     public static T get<T>(string path) => find(path).GetComponent<T>();
     public static string text(string path) => get<Text>(path).text;

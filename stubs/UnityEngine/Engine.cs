@@ -121,7 +121,7 @@ namespace UnityEngine
                         behaviour.awoken = true;
                         call(behaviour, "Awake", null);
                     }
-                    bool on = active && behaviour.enabled && each.activeInHierarchy;
+                    bool on = behaviour.enabled && each.activeInHierarchy;
                     if (on == behaviour.on) continue;
                     behaviour.on = on;
                     call(behaviour, on ? "OnEnable" : "OnDisable", null);
