@@ -74,6 +74,7 @@ public static class scenes
             var swap = image(button, menu.setting_menu_panel).gameObject.AddComponent<sprite_switch>();
             swap.image_1 = new Sprite { name = button + "_on" };
             swap.image_2 = new Sprite { name = button + "_off" };
+            swap.is_music_button = button == "music_btn";
         }
 
         menu.mission_selection_panel = obj("mission_panel", menu_obj, false);

@@ -49,6 +49,8 @@ public class game_starter : MonoBehaviour
 		{
 			GameManager scr; 
 			scr = Camera.main.GetComponent<GameManager>(); 
+			// The level's environment is already in the scene, tagged "env".
+			pos_script = GameObject.FindGameObjectWithTag("env").GetComponent<array_start_pos>();
 			return;
 		}
 
@@ -203,7 +205,7 @@ public class game_starter : MonoBehaviour
 
 	public void set_mission_desc_values()
 	{
-		// Relies on pos_script from Awake, so the level needs an environment prefab.
+		// Relies on pos_script from Awake, so the level needs an environment.
 		require_score_text.text = pos_script.require_score.ToString ();
 		save_bullets_text.text = pos_script.save_bullets.ToString ();
 		more_then_rings_text.text = pos_script.more_than_rings.ToString ();

@@ -6,6 +6,9 @@ public class sprite_switch : MonoBehaviour {
     public Sprite image_1;
     public Sprite image_2;
 
+    // A music button shows the Music setting, any other the Audio setting.
+    public bool is_music_button;
+
     Image image_com;
 
     SpriteRenderer spriteRenderer;
@@ -14,7 +17,6 @@ public class sprite_switch : MonoBehaviour {
         // Requires an Image on this object; sprite_swap calls before Start would hit a null
         // image_com.
         image_com = gameObject.GetComponent<Image>();
-        // The Audio check below overwrites this result, so Start reflects Audio alone.
         if (PlayerPrefs.GetString("Music") == "yes")
         {
             // image_2 stands for the "yes" state and image_1 for any other value, including unset.
@@ -24,6 +26,9 @@ public class sprite_switch : MonoBehaviour {
         {
             image_com.sprite = image_1;
         }
+
+        if (is_music_button)
+            return;
 
         if (PlayerPrefs.GetString("Audio") == "yes")
         {

@@ -23,6 +23,17 @@ public class level_tests
         Assert.False(gui.can_fire);
         play.seconds(0.35f);
         Assert.True(gui.can_fire);
+
+        // Played as it is: the environment already stands in the scene.
+        var starter = play.find("starter");
+        starter.SetActive(false);
+        starter.GetComponent<game_starter>().play_it_is = true;
+        var tryout = ((GameObject)Object.Instantiate(starter, starter.transform.position, Quaternion.identity)).GetComponent<game_starter>();
+        tryout.require_score_text.text = "";
+        tryout.enabled = true;
+        tryout.gameObject.SetActive(true);
+        Engine.Step();
+        Assert.Equal("45", tryout.require_score_text.text);
     }
 
     [Fact]
