@@ -76,8 +76,7 @@ public class main_menu_1 : MonoBehaviour
         {
             ads_obj = GameObject.FindGameObjectWithTag("ads_obj");
         }
-        // -1 is SleepTimeout.NeverSleep, so the screen does not dim while the game is in use.
-        Screen.sleepTimeout = ((int)-1);
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         Screen.orientation = ScreenOrientation.LandscapeLeft;
         // Seeds the star strings that level_success reads and indexes.
         set_player_prefs();

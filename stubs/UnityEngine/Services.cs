@@ -23,6 +23,11 @@ namespace UnityEngine
         public static ScreenOrientation orientation;
     }
 
+    public static class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+    }
+
     public static class PlayerPrefs
     {
         static readonly Dictionary<string, object> values = new Dictionary<string, object>();
