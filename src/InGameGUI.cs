@@ -164,8 +164,7 @@ public class InGameGUI : MonoBehaviour
         // For example, 125.4 s shows as "02:05".
         var minutes = Mathf.Floor(time_remain/60).ToString("00");
         var seconds = Mathf.Floor(time_remain%60).ToString("00");
-        string formatTime = minutes + ":" + seconds;
-        time_remain_text.text = formatTime;
+        time_remain_text.text = minutes + ":" + seconds;
 
         // This reports a loss on every call at zero or below until is_game_ended is set.
         if (time_remain <= 0)
@@ -192,7 +191,7 @@ public class InGameGUI : MonoBehaviour
         if (score_text_obj != null)
         {
             score_text_obj.SetActive(true);
-            score_text_obj.SendMessage("set_text", (score_to_add));
+            score_text_obj.SendMessage("set_text", score_to_add);
         }
 
         // Bonus bullets per hit: more than 10 gives 3, exactly 10 gives 2, 9 gives 1, and anything

@@ -47,8 +47,6 @@ public class game_starter : MonoBehaviour
 	{
 		if(play_it_is)
 		{
-			GameManager scr; 
-			scr = Camera.main.GetComponent<GameManager>(); 
 			// The level's environment is already in the scene, tagged "env".
 			pos_script = GameObject.FindGameObjectWithTag("env").GetComponent<array_start_pos>();
 			return;

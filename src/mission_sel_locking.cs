@@ -20,8 +20,6 @@ public class mission_sel_locking : MonoBehaviour {
 
 		levels_unlocked = PlayerPrefs.GetInt("levels_unlocked");
 
-		int level_divider = levels_unlocked/main_menu_1.levels_in_mission;
-
 		// Assumes both arrays hold at least three entries.
 		for(int i = 0; i < 3; i++)
 		{

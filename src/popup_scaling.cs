@@ -126,7 +126,7 @@ public class popup_scaling : MonoBehaviour
             if (incrementStep >= 0.3f && !effect_spawned)
             {
                 effect_spawned = true;
-                UnityEngine.Object.Instantiate(sound_end_effect, new Vector3(transform.position.x, transform.position.y, instantiate_z_pos), Quaternion.identity);
+                Instantiate(sound_end_effect, new Vector3(transform.position.x, transform.position.y, instantiate_z_pos), Quaternion.identity);
             }
         }
         else
