@@ -35,9 +35,9 @@ public class curve_fadeout_image : MonoBehaviour
             return;
         once = false;
         if (next_obj.Length > 0)
-        foreach (GameObject wp in next_obj)
+        foreach (GameObject obj in next_obj)
         {
-            wp.SetActive(false);
+            obj.SetActive(false);
         }
         this_image = GetComponent<Image>();
         initial_color = this_image.color;
@@ -71,9 +71,9 @@ public class curve_fadeout_image : MonoBehaviour
         {
             once = true;
             if (next_obj.Length > 0)
-                foreach (GameObject wp in next_obj)
+                foreach (GameObject obj in next_obj)
                 {
-                    wp.SetActive(true);
+                    obj.SetActive(true);
                 }
         }
         if (incrementStep >= 1f)

@@ -147,11 +147,11 @@ public class level_success : MonoBehaviour
         }
 
 
-        char char_next = stars_value[index_of_char];
+        char saved_char = stars_value[index_of_char];
 
-        int value_next = (int)(char.GetNumericValue(char_next));
+        int saved_stars = (int)char.GetNumericValue(saved_char);
         // Only a higher count is written, so a weaker replay never lowers the saved stars.
-        if (value_next < number_of_stars)
+        if (saved_stars < number_of_stars)
         {
             // number_of_stars is at most 4, so it is one digit.
             string new_str = number_of_stars.ToString();

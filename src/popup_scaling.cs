@@ -43,9 +43,9 @@ public class popup_scaling : MonoBehaviour
         once = false;
         effect_spawned = false;
         if (next_obj.Length > 0)
-            foreach (GameObject wp in next_obj)
+            foreach (GameObject obj in next_obj)
             {
-                wp.SetActive(false);
+                obj.SetActive(false);
             }
         thisTransform = GetComponent<Transform>();
         targetToReach = thisTransform.position;
@@ -71,9 +71,9 @@ public class popup_scaling : MonoBehaviour
         first_time = false;
         once = false;
         if (next_obj.Length > 0)
-            foreach (GameObject wp in next_obj)
+            foreach (GameObject obj in next_obj)
             {
-                wp.SetActive(false);
+                obj.SetActive(false);
             }      
         if (QuickSlideOnEnable)
         {
@@ -95,9 +95,9 @@ public class popup_scaling : MonoBehaviour
         {
             once = true;
             if (next_obj.Length > 0)
-                foreach (GameObject wp in next_obj)
+                foreach (GameObject obj in next_obj)
                 {
-                    wp.SetActive(true);
+                    obj.SetActive(true);
                 }
         }
         if (incrementStep >= 1f)
