@@ -18,8 +18,6 @@ public class mission_sel_locking : MonoBehaviour {
 	{
 		current_number_of_stars = cal_stars();
 
-		levels_unlocked = PlayerPrefs.GetInt("levels_unlocked");
-
 		// Assumes both arrays hold at least three entries.
 		for(int i = 0; i < 3; i++)
 		{
