@@ -18,7 +18,7 @@ public class menu_tests
         Assert.Equal(1, PlayerPrefs.GetInt("levels_unlocked"));
         Assert.Equal(new string('0', 40), PlayerPrefs.GetString("stars_value3"));
         Assert.True(play.shown("adv_panel"));
-        Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
+        Assert.Equal(-1, Screen.sleepTimeout);
 
         menu.play_btn_presssed();
         Assert.True(play.shown("mission_panel"));
